@@ -142,15 +142,16 @@ public class AdsController : MonoBehaviour
     void Awake()
     {
 
-        SceneManager.activeSceneChanged += OnSceneChanged;
-
-
-
-        // Keeps the first instance and destroys later copies.
+        // Keeps the first instance and destroys later copies, which return before subscribing.
         if (instance == null)
             instance = this;
         else if (instance != this)
+        {
             Destroy(gameObject);
+            return;
+        }
+
+        SceneManager.activeSceneChanged += OnSceneChanged;
 
         DontDestroyOnLoad(gameObject);
     }
@@ -424,6 +425,7 @@ public class AdsController : MonoBehaviour
         }
         else if (bannerName == "Nuestra")
         {
+            LaunchNuestroBanner();
         }
     }
 

@@ -37,7 +37,7 @@ public class CommonADS : MonoBehaviour {
 
 
 	//Sin banner las escenas que estan en este array
-	public static string[] EscenasSinBanner = { "Shop", "Splash" };
+	public static string[] EscenasSinBanner = { "Shop_Ropa", "Splash" };
 
     public static int tiempoEntreInters = 60;
 
