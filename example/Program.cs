@@ -84,9 +84,15 @@ public static class Anfitrion
 			foreach (GameObject h in Arbol(g.transform.GetChild(i).gameObject)) yield return h;
 	}
 
+	/// <summary>Every object, active or not, kept ones first.</summary>
+	public static List<GameObject> Objetos()
+	{
+		return Motor.Raices().SelectMany(Arbol).ToList();
+	}
+
 	static List<GameObject> Todos()
 	{
-		return Motor.Raices().SelectMany(Arbol).Where(g => g.activeInHierarchy).ToList();
+		return Objetos().Where(g => g.activeInHierarchy).ToList();
 	}
 
 	/// <summary>A finger on a UI button: nothing happens when it is not interactable.</summary>

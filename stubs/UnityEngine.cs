@@ -39,6 +39,7 @@ namespace UnityEngine
 			pendiente = null; tiempo = 0; toque = null; teclas.Clear(); activa = new Scene();
 			SceneManager.Reiniciar();
 			Application.persistentDataPath = datos;
+			Directory.CreateDirectory(datos);
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			PlayerPrefs.Cargar();
 			Resources.prefabs.Clear();
@@ -253,7 +254,7 @@ namespace UnityEngine
 		internal GameObject Copiar(Transform padre)
 		{
 			var g = new GameObject(name) { tag = tag, activo = activo };
-			g.transform.parent = padre;
+			if (padre != null) g.transform.parent = padre;
 			foreach (var h in transform.hijos) h.gameObject.Copiar(g.transform);
 			return g;
 		}
@@ -362,7 +363,6 @@ namespace UnityEngine
 		static void Poner(string clave, object valor)
 		{
 			valores[clave] = JsonSerializer.SerializeToElement(valor);
-			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllText(Ruta(), JsonSerializer.Serialize(valores, new JsonSerializerOptions { WriteIndented = true }));
 		}
 
