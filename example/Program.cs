@@ -125,6 +125,7 @@ public static class Anfitrion
 	{
 		Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
 		foreach (GameObject g in Motor.Raices()) Volcar(g, "  ");
+		foreach (string d in GUI.dibujado) Console.WriteLine("  OnGUI " + d);
 		string prefs = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 		Console.WriteLine("PlayerPrefs " + (File.Exists(prefs) ? File.ReadAllText(prefs) : "{}"));
 	}

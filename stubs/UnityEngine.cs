@@ -19,7 +19,7 @@ namespace UnityEngine
 	public static class Motor
 	{
 		public const float Paso = 0.02f;
-		public static float tiempo;
+		internal static float tiempo;
 		public static Vector3? toque;
 		public static HashSet<KeyCode> teclas = new HashSet<KeyCode>();
 		internal static List<GameObject> escena = new List<GameObject>(), persistentes = new List<GameObject>();
@@ -101,6 +101,7 @@ namespace UnityEngine
 				}
 				else Seguir(r);
 			}
+			GUI.dibujado.Clear();
 			foreach (var c in Scripts()) Llamar(c, "OnGUI");
 			toque = null;
 			if (pendiente != null) CargarAhora();
@@ -430,11 +431,14 @@ namespace UnityEngine
 
 	public static class GUI
 	{
+		/// <summary>What the last frame's OnGUI drew, for the host to show.</summary>
+		public static List<string> dibujado = new List<string>();
 		public static GUISkin skin { get; set; }
-		public static void Box(Rect posicion, string texto) { }
+		public static void Box(Rect r, string texto) { dibujado.Add("box " + r); }
 
 		public static bool Button(Rect r, Texture imagen)
 		{
+			dibujado.Add("button " + imagen + " " + r);
 			return Motor.toque is Vector3 t && t.x >= r.x && t.x < r.x + r.width && t.y >= r.y && t.y < r.y + r.height;
 		}
 	}
@@ -443,7 +447,7 @@ namespace UnityEngine
 	{
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; Console.WriteLine("[audio] play " + name); }
-		public void Stop() { if (isPlaying) Console.WriteLine("[audio] stop " + name); isPlaying = false; }
+		public void Stop() { isPlaying = false; Console.WriteLine("[audio] stop " + name); }
 	}
 
 	public static class AudioListener
@@ -494,6 +498,7 @@ namespace UnityEngine
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public override string ToString() { return "(" + x + ", " + y + ", " + width + ", " + height + ")"; }
 	}
 
 	public static class Mathf

@@ -20,8 +20,10 @@ public class TiendaTests : Partida
 	[Fact]
 	public void ShopShowsPricesOwnedItemsAndBuysAShirt()
 	{
-		PlayerPrefs.SetInt("monedasTotales", 2550);
-		Jugar("tap Play", "tap Store");
+		Jugar("tap Play");
+		for (int i = 0; i < 17; i++)
+			Jugar("tap Level (1)", "call CanvasGameControl setPointsActual 10", "wait 2", "tap Menu");
+		Jugar("tap Store");
 		Assert.Equal("2550", Texto("Monedas"));
 		Assert.Equal("800", Obj("Camiseta (1)").transform.GetChild(0).GetComponent<Text>().text);
 		Assert.Equal("1600", Obj("Camiseta (5)").transform.GetChild(0).GetComponent<Text>().text);
