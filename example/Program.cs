@@ -43,7 +43,7 @@ public static class Anfitrion
 					Pulsar(linea.Trim().Substring(4));
 				break;
 			case "page":
-				Todos().Select(g => g.GetComponent<WebViewObject>()).LastOrDefault(w => w != null)?.Mensaje("clicked");
+				Proteger(() => Todos().Select(g => g.GetComponent<WebViewObject>()).LastOrDefault(w => w != null)?.Mensaje("clicked"));
 				break;
 			case "wait":
 				Motor.Esperar(Numero(p[1]));
@@ -111,8 +111,8 @@ public static class Anfitrion
 		MonoBehaviour script = Todos().SelectMany(g => g.GetComponents<MonoBehaviour>()).FirstOrDefault(c => c.GetType().Name == tipo);
 		if (script == null) { Console.WriteLine("no " + tipo + " in this scene"); return; }
 		MethodInfo m = script.GetType().GetMethod(metodo);
-		object[] args = arg == null ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
-		Proteger(() => m.Invoke(script, args));
+		Proteger(() => m.Invoke(script, arg == null ? null
+			: new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) }));
 	}
 
 	static void Proteger(Action accion)

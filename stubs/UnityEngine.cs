@@ -85,7 +85,9 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			var ahora = luego; luego = new List<Action>();
-			foreach (var a in ahora) a();
+			foreach (var a in ahora)
+				try { a(); }
+				catch (Exception e) { Console.WriteLine("Exception: " + e); }
 			Arrancar();
 			foreach (var c in Scripts()) Llamar(c, "FixedUpdate");
 			foreach (var c in Scripts()) Llamar(c, "Update");
@@ -307,9 +309,8 @@ namespace UnityEngine
 	}
 
 	public class Coroutine { }
-	public class YieldInstruction { }
 
-	public class WaitForSeconds : YieldInstruction
+	public class WaitForSeconds
 	{
 		internal float segundos;
 		public WaitForSeconds(float segundos) { this.segundos = segundos; }
@@ -403,7 +404,7 @@ namespace UnityEngine
 		public static void Log(object mensaje) { Console.WriteLine(mensaje); }
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
@@ -512,7 +513,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public GameObject[] GetRootGameObjects() { return Motor.escena.ToArray(); }
 	}
 
 	public enum LoadSceneMode { Single }

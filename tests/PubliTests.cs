@@ -64,7 +64,6 @@ public class PubliTests : Partida
 		Assert.DoesNotContain("show", salida);
 		Assert.DoesNotContain("banner", salida);
 		Assert.DoesNotContain("[WebView]", salida);
-		PlayerPrefs.SetString("timespan", "");
 		PlayerPrefs.SetInt("publicidad", 1);
 		Iniciar();
 		salida = Jugar("wait 3", "tap Play", "tap Level (1)", "wait 0.5");
