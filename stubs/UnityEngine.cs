@@ -57,7 +57,7 @@ namespace UnityEngine
 
 		static IEnumerable<MonoBehaviour> Scripts()
 		{
-			return persistentes.Concat(escena).ToList().SelectMany(g => g.Arbol()).Where(g => g.activeInHierarchy)
+			return Raices().SelectMany(g => g.Arbol()).Where(g => g.activeInHierarchy)
 				.SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
 		}
 
@@ -243,7 +243,7 @@ namespace UnityEngine
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
-			return Motor.persistentes.Concat(Motor.escena).SelectMany(g => g.Arbol())
+			return Motor.Raices().SelectMany(g => g.Arbol())
 				.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 		}
 
