@@ -16,7 +16,7 @@ public class AdsController : MonoBehaviour
     public static AdsController instance;
 
     /// <summary>
-    /// Index into the network names for banner fallback; reset to 0 after each new banner request.
+    /// Index into the banner cascade for fallback; reset to 0 after each new banner request.
     /// </summary>
     private int RedBannerActual;
     private AdView adView;
@@ -378,6 +378,11 @@ public class AdsController : MonoBehaviour
                             }
                         }
                     }
+                    // A first call that showed nothing leaves the next call a first call too.
+                    if (!mostradaPublicidad && primerVezInter)
+                    {
+                        PlayerPrefs.SetString("timespan", string.Empty);
+                    }
 
 
 
@@ -407,8 +412,8 @@ public class AdsController : MonoBehaviour
     {
         if (bannerName == "Admob")
         {
-            // The AdMob view is created once and then only shown again, since HideBanner hides it
-            // rather than destroying it.
+            // The AdMob view is created again only after a failed load; otherwise it is shown again,
+            // since HideBanner hides it rather than destroying it.
             if (bannerView == null)
             {
                 RequestBanner();
@@ -432,15 +437,15 @@ public class AdsController : MonoBehaviour
     private void BannerNoCargado()
     {
         int numRedes = GetJSON.instance.getNumRedes();
-        // Each failure moves to the next network name, up to the last one. With 3 networks it
-        // tries index 1, then 2, then stops.
+        // Each failure moves to the next network of the banner cascade, up to the last one. With 3
+        // networks it tries cascade entry 1, then 2, then stops.
         if (RedBannerActual < numRedes - 1)
         {
             RedBannerActual = RedBannerActual + 1;
             string[] redesNombres = new string[numRedes];
 
             redesNombres = GetJSON.instance.getRedesNombres();
-            string redBanner = redesNombres[RedBannerActual];
+            string redBanner = redesNombres[GetJSON.instance.getCascadaBanner()[RedBannerActual]];
             cargaPubliBanner(redBanner);
         }
     }
@@ -462,8 +467,15 @@ public class AdsController : MonoBehaviour
         }
         if (webViewObject != null)
         {
-            Destroy(webViewObject);
+            Destroy(webViewObject.gameObject);
         }
+        // Destroyed here or with the scene that held it, the web ad ends as the close bar ends it.
+        if (publiShowing && isLandscapeApp && !isBanner)
+        {
+            Screen.orientation = ScreenOrientation.Landscape;
+        }
+        showingNuestroInter = false;
+        publiShowing = false;
     }
 
     private void HideBannerEscena()
@@ -480,7 +492,7 @@ public class AdsController : MonoBehaviour
         // Runs repeatedly, so it leaves a full-screen web ad open and removes only a web banner.
         if (webViewObject != null && isBanner)
         {
-            Destroy(webViewObject);
+            Destroy(webViewObject.gameObject);
         }
     }
 
@@ -550,6 +562,10 @@ public class AdsController : MonoBehaviour
     private void HandleAdFailedToLoad(object sender, EventArgs e)
     {
         Debug.Log("XCODE CUSTOM DEBUG -> AdmobAdFailedToLoad ");
+        // The failed view is destroyed, so a later request loads a new one and a web banner may
+        // take its place.
+        bannerView.Destroy();
+        bannerView = null;
         BannerNoCargado();
     }
 
@@ -592,27 +608,33 @@ public class AdsController : MonoBehaviour
         // Only one web view exists at a time; a new ad replaces the old one.
         if (webViewObject != null)
         {
-            Destroy(webViewObject);
+            Destroy(webViewObject.gameObject);
 
 
         }
 
         webViewObject = new GameObject("WebViewObject").AddComponent<WebViewObject>();
+        bool inyectado = false;
         webViewObject.Init((msg) =>
         {
             Debug.Log($"CallFromJS[{msg}]");
-            webViewObject
-            .EvaluateJS("Unity.call('ua=' + navigator.userAgent)");
+            // The scripts go in on the page's first message only: the one below sends a message
+            // itself, and each round would add click listeners again.
+            if (!inyectado)
+            {
+                inyectado = true;
+                webViewObject
+                .EvaluateJS("Unity.call('ua=' + navigator.userAgent)");
 
-            //Cuando se clickka el link
-            webViewObject.EvaluateJS(@"document.body.addEventListener('click',function() {
+                //Cuando se clickka el link
+                webViewObject.EvaluateJS(@"document.body.addEventListener('click',function() {
                                                                                         Unity.call('clicked');
                                                                                   });");
 
-            webViewObject.EvaluateJS(@"window.addEventListener('load', function() {   window.addEventListener('click', function() {       Unity.call('clicked');   }, false);}, false);");
+                webViewObject.EvaluateJS(@"window.addEventListener('load', function() {   window.addEventListener('click', function() {       Unity.call('clicked');   }, false);}, false);");
+            }
 
-            // The click script is injected on every message, but the click event is reported only
-            // once until the ad is closed.
+            // The click event is reported only once until the ad is closed.
             if (msg == "clicked" && !showingNuestroInter)
             {
                 showingNuestroInter = true;
@@ -686,6 +708,7 @@ public class AdsController : MonoBehaviour
                     var www = new WWW(src);
                     yield return www;
                     result = www.bytes;
+                    www.Dispose();
                 }
                 else
                 {
@@ -736,7 +759,7 @@ public class AdsController : MonoBehaviour
                     if (webViewObject != null)
                     {
                         showingNuestroInter = false;
-                        Destroy(webViewObject);
+                        Destroy(webViewObject.gameObject);
                     }
                     publiShowing = false;
                 }

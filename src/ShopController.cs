@@ -234,11 +234,12 @@ public class ShopController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Switching tab ends in compruebaEquipado, which drops any unbought preview and shows the
-    /// equipped items again.
+    /// Switching tab hides the buy button and ends in compruebaEquipado, which drops any unbought
+    /// preview and shows the equipped items again.
     /// </summary>
     private void desactivaBarras()
     {
+        comprar.SetActive(false);
         bothair.image.sprite = peloOff;
         botRopa.image.sprite = camisetaOff;
 

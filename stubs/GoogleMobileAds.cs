@@ -35,6 +35,7 @@ namespace GoogleMobileAds.Api
 
 		public void Show() { Console.WriteLine("[AdMob] banner show " + id); }
 		public void Hide() { Console.WriteLine("[AdMob] banner hide " + id); }
+		public void Destroy() { Console.WriteLine("[AdMob] banner destroy " + id); }
 	}
 
 	public class InterstitialAd

@@ -338,6 +338,8 @@ namespace UnityEngine
 				try { bytes = File.ReadAllBytes(url.Contains("://") ? new Uri(url).LocalPath : url); }
 				catch (Exception e) { error = e.Message; }
 		}
+
+		public void Dispose() { bytes = null; }
 	}
 
 	public static class JsonUtility

@@ -1,5 +1,6 @@
 // Stand-in for the web-view plug-in (a native renderer): keeps and prints margins, visibility and
-// the address loaded. Pages are not fetched; the host passes on a tap on the page as a message.
+// the address loaded, and the first line of each script evaluated. Pages are not fetched and scripts
+// not run; the host passes on a tap on the page as a message.
 using System;
 using UnityEngine;
 
@@ -29,7 +30,7 @@ public class WebViewObject : MonoBehaviour
 		alCargar?.Invoke(direccion);
 	}
 
-	public void EvaluateJS(string js) { }
+	public void EvaluateJS(string js) { Console.WriteLine("[WebView] js " + js.Split('\n')[0]); }
 
 	/// <summary>For the host: a message from the page, as its script's Unity.call would send.</summary>
 	public void Mensaje(string msg) { alMensaje?.Invoke(msg); }

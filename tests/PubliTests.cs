@@ -104,6 +104,10 @@ public class PubliTests : Partida
 		string salida = Jugar("wait 3", "tap Play", "wait 0.1");
 		Assert.Contains("[Facebook] banner load ANDROID_FACEBOOK_BANNER_PLACEMENT_ID", salida);
 		Assert.Contains("[Facebook] banner show ANDROID_FACEBOOK_BANNER_PLACEMENT_ID at 1870", salida);
+		Ajustes("0, 1, 2", "0, 2, 1");
+		salida = Jugar("wait 3", "tap Play", "wait 0.1");
+		Assert.Contains("[WebView] load https://example.com/publi/banner.html", salida);
+		Assert.DoesNotContain("[Facebook] banner", salida);
 	}
 
 	[Fact]
@@ -138,9 +142,13 @@ public class PubliTests : Partida
 		Assert.All(new[] { "inter.html", "inter.js", "inter.jpg" }, f => Assert.True(File.Exists(Path.Combine(datos, f))));
 		salida = Jugar("page", "page", "tap 500 60");
 		Assert.Equal(1, Veces(salida, "[Facebook] event click_inter-inter_html = 1"));
+		Assert.Equal(1, Veces(salida, "[WebView] js document.body.addEventListener"));
 		Assert.DoesNotContain("[WebView] closed", salida);
 		Assert.Contains("[WebView] closed", Jugar("tap 1000 60"));
 		Assert.DoesNotContain(Anfitrion.Objetos(), g => g.GetComponent<WebViewObject>() != null);
+		Assert.Contains("click_inter-inter_html", Jugar("call AdsController LaunchNuestroInter", "page"));
+		Jugar("tap Level (1)", "wait 0.1");
+		Assert.Empty(GUI.dibujado);
 		Assert.Contains("click_inter-inter_html", Jugar("call AdsController LaunchNuestroInter", "page"));
 	}
 

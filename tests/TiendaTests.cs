@@ -94,7 +94,9 @@ public class TiendaTests : Partida
 		Assert.Equal("Camiseta3", Camiseta());
 		Assert.True(Obj("Comprar").activeSelf);
 		Obj("Scrollbar").GetComponent<Scrollbar>().value = 0.7f;
-		Jugar("tap TabPelos", "tap TabCamisetas");
+		Jugar("tap TabPelos");
+		Assert.False(Obj("Comprar").activeSelf);
+		Jugar("tap TabCamisetas");
 		Assert.Equal("Camiseta0", Camiseta());
 		Assert.Equal(0, Obj("Scrollbar").GetComponent<Scrollbar>().value);
 		Assert.Equal(0, PlayerPrefs.GetInt("ropaActual", 0));
