@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1 to 8: title, level menu, choosing, playing and ending a level, obstacles, the player.</summary>
+/// <summary>Tests of the title, the level menu, choosing, playing and ending a level, obstacles, the player.</summary>
 public class NivelesTests : Partida
 {
 	string Escena()

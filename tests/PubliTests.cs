@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 11 to 16: ad settings, interstitials, banners, web ads, more apps, analytics.</summary>
+/// <summary>Tests of the ad settings, interstitials, banners, web ads, more apps, analytics.</summary>
 public class PubliTests : Partida
 {
 	[Fact]

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 9 and 10: the shirt and hair shop, and the sounds.</summary>
+/// <summary>Tests of the shirt and hair shop, and the sounds.</summary>
 public class TiendaTests : Partida
 {
 	static bool Equipado(string boton)
