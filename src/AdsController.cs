@@ -175,10 +175,8 @@ public class AdsController : MonoBehaviour
         // GetJSON is read only after this delay.
         yield return new WaitForSeconds(2.0f);
         int numRedes = GetJSON.instance.getNumRedes();
-        int[] casacadaInters = new int[numRedes];
-        string[] redesNombres = new string[numRedes];
-        casacadaInters = GetJSON.instance.getCascadaInter();
-        redesNombres = GetJSON.instance.getRedesNombres();
+        int[] cascadaInters = GetJSON.instance.getCascadaInter();
+        string[] redesNombres = GetJSON.instance.getRedesNombres();
         bool redCorrecta = false;
         for (int i = 0; i < numRedes; i++)
         {
@@ -186,7 +184,7 @@ public class AdsController : MonoBehaviour
             {
                 // Cascade entries are indexes into the names array. With cascade {2,0,1} and names
                 // {"Admob","Facebook","Nuestra"}, "Nuestra" is tried first.
-                string red = redesNombres[casacadaInters[i]];
+                string red = redesNombres[cascadaInters[i]];
                 redCorrecta = cargaPubliInter(red);
             }
         }
@@ -300,10 +298,8 @@ public class AdsController : MonoBehaviour
             if (Application.internetReachability != NetworkReachability.NotReachable)
             {
                 int numRedes = GetJSON.instance.getNumRedes();
-                int[] casacadaInters = new int[numRedes];
-                string[] redesNombres = new string[numRedes];
-                casacadaInters = GetJSON.instance.getCascadaInter();
-                redesNombres = GetJSON.instance.getRedesNombres();
+                int[] cascadaInters = GetJSON.instance.getCascadaInter();
+                string[] redesNombres = GetJSON.instance.getRedesNombres();
 
                 lanzamientoAnterior = PlayerPrefs.GetString("timespan", string.Empty);
                 //Comprobamos si no se ha insertado nada en la clave "timespan" 				
@@ -333,7 +329,7 @@ public class AdsController : MonoBehaviour
                         // ready are skipped so a later one can fill the slot.
                         if (!mostradaPublicidad)
                         {
-                            string red = redesNombres[casacadaInters[i]];
+                            string red = redesNombres[cascadaInters[i]];
                             if (red == "Admob")
                             {
                                 if (interstitial != null && interstitial.IsLoaded())
@@ -396,14 +392,11 @@ public class AdsController : MonoBehaviour
 
     private void AskForBanner()
     {
-        int numRedes = GetJSON.instance.getNumRedes();
-        int[] casacadaBanner = new int[numRedes];
-        string[] redesNombres = new string[numRedes];
-        casacadaBanner = GetJSON.instance.getCascadaBanner();
-        redesNombres = GetJSON.instance.getRedesNombres();
+        int[] cascadaBanner = GetJSON.instance.getCascadaBanner();
+        string[] redesNombres = GetJSON.instance.getRedesNombres();
         // Only the first cascade entry is requested here; later networks are reached through
         // BannerNoCargado on failure.
-        string redBanner = redesNombres[casacadaBanner[0]];
+        string redBanner = redesNombres[cascadaBanner[0]];
         cargaPubliBanner(redBanner);
     }
 
@@ -442,9 +435,7 @@ public class AdsController : MonoBehaviour
         if (RedBannerActual < numRedes - 1)
         {
             RedBannerActual = RedBannerActual + 1;
-            string[] redesNombres = new string[numRedes];
-
-            redesNombres = GetJSON.instance.getRedesNombres();
+            string[] redesNombres = GetJSON.instance.getRedesNombres();
             string redBanner = redesNombres[GetJSON.instance.getCascadaBanner()[RedBannerActual]];
             cargaPubliBanner(redBanner);
         }
