@@ -31,9 +31,7 @@ public class CanvasGameControl : MonoBehaviour {
 		nivel_actual = PlayerPrefs.GetInt("nivel", 1);
 		monedasTotales = PlayerPrefs.GetInt("monedasTotales", 0);
 
-		arrayOfIntsRecibido = new int[50];
-		// This replaces the 50-slot array, so its length is whatever was saved. MenuLevelsScript
-		// seeds 50 zeros when it finds none.
+		// Its length is whatever was saved. MenuLevelsScript seeds 50 zeros when it finds none.
 		arrayOfIntsRecibido = PlayerPrefsX.GetIntArray ("EstrellasArray");
 		for (int i = 0; i < arrayOfIntsRecibido.Length; i++) {
 			Debug.Log ("arrayOfInts: " + arrayOfIntsRecibido[i]);
@@ -132,7 +130,7 @@ public class CanvasGameControl : MonoBehaviour {
 	/// <summary>
 	/// Adds 50 coins, saves the total at once and replays the +50 pop-up at double speed.
 	/// </summary>
-	private void add100Coins(){
+	private void add50Coins(){
 		AudioManager.instance.shopMonedas_Play();
 		PanelFinJuego.transform.GetChild(1).GetChild(0).GetChild(0).gameObject.GetComponent<Text>().text = "+50";
 		PanelFinJuego.transform.GetChild(1).GetChild(0).GetChild(0).gameObject.GetComponent<Animator>().speed = 2;
@@ -146,21 +144,21 @@ public class CanvasGameControl : MonoBehaviour {
 		
 		yield return new WaitForSeconds (0.5f);
 		PanelFinJuego.transform.GetChild(0).GetChild(1).gameObject.GetComponent<Image>().sprite = estrellaOn;
-		add100Coins();
+		add50Coins();
 	}
 
 	IEnumerator ShowStar2(){
 		
 		yield return new WaitForSeconds (1f);
 		PanelFinJuego.transform.GetChild(0).GetChild(2).gameObject.GetComponent<Image>().sprite = estrellaOn;
-		add100Coins();
+		add50Coins();
 	}
 
 	IEnumerator ShowStar3(){
 		
 		yield return new WaitForSeconds (1.5f);
 		PanelFinJuego.transform.GetChild(0).GetChild(0).gameObject.GetComponent<Image>().sprite = estrellaOn;
-		add100Coins();
+		add50Coins();
 	}
 
 	public void setBallsActual(int balls){
@@ -207,14 +205,11 @@ public class CanvasGameControl : MonoBehaviour {
 
 		puntos_totales = totalPoints;
 
-		//El numero final de puntos
-		float puntos_restantes = puntos_totales;
-
 		//El numero de estrellas que suman un 100%
 		float estrellasSuman100 = 10;
 
 		//El numero de puntos que vale una estrella
-		float puntosPorEstrella = puntos_restantes/estrellasSuman100;
+		float puntosPorEstrella = puntos_totales/estrellasSuman100;
 
 		//Los numeros que saldran en los puntos
 		float line1 = Mathf.Round(puntosPorEstrella*4);

@@ -23,7 +23,6 @@ public class MenuLevelsScript : MonoBehaviour {
 
 		AdsController.instance.ShowInterstitialAds();
 
-		arrayOfIntsRecibido = new int[50];
 		arrayOfIntsRecibido = PlayerPrefsX.GetIntArray ("EstrellasArray");
 
 		// On first run, seeds one zero per level and reads it back, so the star lookups below have

@@ -93,11 +93,8 @@ public class ShopController : MonoBehaviour {
 
         setPrecios();
 
-        arrayOfRopa = new int[numCamisetas];
-        arrayOfHair = new int[numPelos];
-
-        // An empty result means nothing has been saved yet. The arrays allocated above are
-        // replaced here, and from now on the stored length, not numCamisetas, bounds the loops.
+        // An empty result means nothing has been saved yet. From now on the stored length, not
+        // numCamisetas, bounds the loops.
         arrayOfRopa = PlayerPrefsX.GetIntArray("RopaArray");
         arrayOfHair = PlayerPrefsX.GetIntArray("HairArray");
 
