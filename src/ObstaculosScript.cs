@@ -20,7 +20,7 @@ public class ObstaculosScript : MonoBehaviour {
 		// throws.
 		switch(nivel_actual){
 		case 2:
-			GameObject Obst_2 = Instantiate(Resources.Load("Barrera_1_3",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_1_3",typeof(GameObject)));
 			break;
 		case 3:
 			// The "Lonas" prefab must have at least two children, each with at least eight
@@ -41,16 +41,16 @@ public class ObstaculosScript : MonoBehaviour {
 			Obst_3.transform.GetChild(1).GetChild(3).gameObject.SetActive(false);
 			break;
 		case 4:
-			GameObject Obst_4 = Instantiate(Resources.Load("Barrera_Porteria_0_1",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_Porteria_0_1",typeof(GameObject)));
 			break;
 		case 5:
-			GameObject Obst_5 = Instantiate(Resources.Load("Barrera_2_2_I",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_2_2_I",typeof(GameObject)));
 			break;
 		case 6:
-			GameObject Obst_6 = Instantiate(Resources.Load("Barrera_Porteria_1_0",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_Porteria_1_0",typeof(GameObject)));
 			break;
 		case 8:
-			GameObject Obst_8 = Instantiate(Resources.Load("Barrera_Porteria_1_1",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_Porteria_1_1",typeof(GameObject)));
 			break;
 		case 10:
 			GameObject Obst_10 = Instantiate(Resources.Load("Lonas",typeof(GameObject))) as GameObject;
@@ -66,7 +66,7 @@ public class ObstaculosScript : MonoBehaviour {
 			Obst_10.transform.GetChild(1).GetChild(7).gameObject.SetActive(false);
 			break;
 		case 11:
-			GameObject Obst_11 = Instantiate(Resources.Load("Barrera_2_4",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_2_4",typeof(GameObject)));
 			break;
 		case 12:
 			GameObject Obst_12 = Instantiate(Resources.Load("Lonas",typeof(GameObject))) as GameObject;
@@ -80,10 +80,10 @@ public class ObstaculosScript : MonoBehaviour {
 			Obst_12.transform.GetChild(1).GetChild(6).gameObject.SetActive(false);
 			break;
 		case 13:
-			GameObject Obst_13 = Instantiate(Resources.Load("Barrera_3_2",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_3_2",typeof(GameObject)));
 			break;
 		case 14:
-			GameObject Obst_14 = Instantiate(Resources.Load("Barrera_1_1",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_1_1",typeof(GameObject)));
 			break;
 		case 15:
 			GameObject Obst_15 = Instantiate(Resources.Load("Lonas",typeof(GameObject))) as GameObject;
@@ -97,16 +97,16 @@ public class ObstaculosScript : MonoBehaviour {
 			Obst_15.transform.GetChild(1).GetChild(7).gameObject.SetActive(false);
 			break;
 		case 16:
-			GameObject Obst_16 = Instantiate(Resources.Load("Barrera_1_2",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_1_2",typeof(GameObject)));
 			break;
 		case 18:
-			GameObject Obst_18 = Instantiate(Resources.Load("Barrera_1_3",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_1_3",typeof(GameObject)));
 			break;
 		case 20:
-			GameObject Obst_20 = Instantiate(Resources.Load("Barrera_Porteria_1_0",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_Porteria_1_0",typeof(GameObject)));
 			break;
 		case 22:
-			GameObject Obst_22 = Instantiate(Resources.Load("Barrera_Porteria_0_1",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_Porteria_0_1",typeof(GameObject)));
 			break;
 		case 24:
 			GameObject Obst_24 = Instantiate(Resources.Load("Lonas",typeof(GameObject))) as GameObject;
@@ -115,10 +115,10 @@ public class ObstaculosScript : MonoBehaviour {
 			Obst_24.transform.GetChild(1).GetChild(0).gameObject.SetActive(false);
 			break;
 		case 26:
-			GameObject Obst_26 = Instantiate(Resources.Load("Barrera_2_1",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_2_1",typeof(GameObject)));
 			break;
 		case 28:
-			GameObject Obst_28 = Instantiate(Resources.Load("Barrera_2_2_C",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_2_2_C",typeof(GameObject)));
 			break;
 		case 30:
 			GameObject Obst_30 = Instantiate(Resources.Load("Lonas",typeof(GameObject))) as GameObject;
@@ -126,13 +126,13 @@ public class ObstaculosScript : MonoBehaviour {
 			Obst_30.transform.GetChild(1).GetChild(3).gameObject.SetActive(false);
 			break;
 		case 32:
-			GameObject Obst_32 = Instantiate(Resources.Load("Barrera_Porteria_1_0",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_Porteria_1_0",typeof(GameObject)));
 			break;
 		case 34:
-			GameObject Obst_34 = Instantiate(Resources.Load("Barrera_Porteria_1_1",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_Porteria_1_1",typeof(GameObject)));
 			break;
 		case 36:
-			GameObject Obst_36 = Instantiate(Resources.Load("Barrera_Porteria_0_1",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_Porteria_0_1",typeof(GameObject)));
 			break;
 		case 38:
 			GameObject Obst_38 = Instantiate(Resources.Load("Lonas",typeof(GameObject))) as GameObject;
@@ -147,10 +147,10 @@ public class ObstaculosScript : MonoBehaviour {
 			Obst_40.transform.GetChild(1).GetChild(4).gameObject.SetActive(false);
 			break;
 		case 42:
-			GameObject Obst_42 = Instantiate(Resources.Load("Barrera_2_2_D",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_2_2_D",typeof(GameObject)));
 			break;
 		case 43:
-			GameObject Obst_43 = Instantiate(Resources.Load("Barrera_2_2_I",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_2_2_I",typeof(GameObject)));
 			break;
 		case 44:
 			GameObject Obst_44 = Instantiate(Resources.Load("Lonas",typeof(GameObject))) as GameObject;
@@ -160,16 +160,16 @@ public class ObstaculosScript : MonoBehaviour {
 			Obst_44.transform.GetChild(1).GetChild(3).gameObject.SetActive(false);
 			break;
 		case 46:
-			GameObject Obst_46 = Instantiate(Resources.Load("Barrera_4_3",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_4_3",typeof(GameObject)));
 			break;
 		case 47:
-			GameObject Obst_47 = Instantiate(Resources.Load("Barrera_5_2",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_5_2",typeof(GameObject)));
 			break;
 		case 48:
-			GameObject Obst_48 = Instantiate(Resources.Load("Barrera_4_4",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_4_4",typeof(GameObject)));
 			break;
 		case 49:
-			GameObject Obst_49 = Instantiate(Resources.Load("Barrera_5_4",typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("Barrera_5_4",typeof(GameObject)));
 			break;
 		case 50:
 			GameObject Obst_50 = Instantiate(Resources.Load("Lonas",typeof(GameObject))) as GameObject;
